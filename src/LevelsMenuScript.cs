@@ -282,13 +282,12 @@ public class LevelsMenuScript : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Integer maths truncates the ratio to a whole percent. For example, 110 gives 11000 / 480 =
-	/// 22, so a 720-high screen yields 158 rather than 165. 480 gives exactly 100%.
+	/// Float ratio, truncated only at the end; for example, 110 on a 720-high screen gives 165.
 	/// </summary>
-	public int GetHeight (int value)
+	public int GetHeight (float value)
 	{
 		var ratio = value*100/480;
-		return Screen.height*ratio/100;
+		return (int)(Screen.height*ratio/100);
 	}
 	
 	/// <summary>

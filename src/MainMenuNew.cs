@@ -123,6 +123,7 @@ public class MainMenuNew : MonoBehaviour {
 			showAbout = true;
 		if (GUI.Button(exitPos, string.Empty, exitStyle))
 		{
+			Application.Quit();
 		}
 	}
 	

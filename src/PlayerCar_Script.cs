@@ -498,7 +498,7 @@ public class PlayerCar_Script : MonoBehaviour
         {
             GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.35f, Screen.height * 0.12f), (Texture)(object)timebg);
             // Minutes come from integer division, seconds from the remainder.
-            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(Mathf.RoundToInt((float)(Etimer / 60)), ":"), Mathf.RoundToInt((float)(Etimer % 60))), labels);
+            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(Mathf.RoundToInt((float)(Etimer / 60)), ":"), Mathf.RoundToInt((float)(Etimer % 60)).ToString("00")), labels);
         }
         else
         {
@@ -681,11 +681,11 @@ public class PlayerCar_Script : MonoBehaviour
                 ((Component)(object)this).GetComponent<AudioSource>().clip = Idlesound;
                 ((Component)(object)this).GetComponent<AudioSource>().PlayDelayed(2f);
                 gmstate = egamestate.play;
-                // Pushes the deadline back by the time spent paused. timer holds startTime from
-                // the moment of pausing, and timeSinceLevelLoad keeps running because pausing
-                // leaves timeScale at 1. For example, pausing at 40 and resuming at 70 raises 160
-                // to 190.
-                timeDuration += Time.timeSinceLevelLoad - timer;
+                // Pushes the deadline back by the time spent paused. timer holds startTime, with
+                // its +1, from the moment of pausing, and timeSinceLevelLoad keeps running because
+                // pausing leaves timeScale at 1. For example, pausing at 40 and resuming at 70
+                // raises 160 to 190.
+                timeDuration += Time.timeSinceLevelLoad + 1 - timer;
             }
             if (GUI.Button(new Rect(GetWidth(335), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
             if (GUI.Button(new Rect(GetWidth(150), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, LevelsButtonStyle)) Application.LoadLevel("LevelsMenu");
