@@ -59,7 +59,7 @@ public class LevelTests : GameTest
 
         Run("rpm 200", "frames 1");
         Assert.Equal(4, Player.CurrentGear);
-        Assert.Equal(2, GameObject.Find("Model_Vehicles_Tractor").GetComponent<AudioSource>().pitch);
+        Assert.Equal(2, Player.GetComponent<AudioSource>().pitch);
     }
 
     [Fact]
@@ -71,7 +71,7 @@ public class LevelTests : GameTest
         // No gear lifts 20 rpm above the minimum, so the gear stays.
         Run("rpm 20", "frames 1");
         Assert.Equal(2, Player.CurrentGear);
-        Assert.Equal(1 + 40f / 300, GameObject.Find("Model_Vehicles_Tractor").GetComponent<AudioSource>().pitch, 4);
+        Assert.Equal(1 + 40f / 300, Player.GetComponent<AudioSource>().pitch, 4);
     }
 
     [Fact]
