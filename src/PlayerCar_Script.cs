@@ -339,10 +339,9 @@ public class PlayerCar_Script : MonoBehaviour
         // Torque falls as the gear ratio rises. For example, 50 / 2 * 1 gives 25.
         FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * simplevaue;
         FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * simplevaue;
-        // brakevaue is written here after the space-key brake values above, so the value set here
-        // is the one the wheels keep for physics.
-        FrontLeftWheel.brakeTorque = brakevaue;
-        FrontRightWheel.brakeTorque = brakevaue;
+        // The wheels keep the stronger of the space-key brake above and the brake pedal's brakevaue.
+        FrontLeftWheel.brakeTorque = Mathf.Max(FrontLeftWheel.brakeTorque, brakevaue);
+        FrontRightWheel.brakeTorque = Mathf.Max(FrontRightWheel.brakeTorque, brakevaue);
         // The steering angle is 10 degrees per unit of xAxis.
         FrontLeftWheel.steerAngle = 10 * xAxis;
         FrontRightWheel.steerAngle = 10 * xAxis;

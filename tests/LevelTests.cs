@@ -48,6 +48,8 @@ public class LevelTests : GameTest
         Assert.Equal(1000, Wheel("FrontRightWheel").brakeTorque);
         Run("lift 3", "frames 1");
         Assert.Equal(0, Wheel("FrontLeftWheel").brakeTorque);
+        Run("key Space");
+        Assert.Equal(1000, Wheel("FrontLeftWheel").brakeTorque);
 
         // The steering wheel spans x 25.6 to 281.6; a finger that began on it steers beyond it.
         Run("touch 4 200 100", "touch 4 400 100", "frames 1");

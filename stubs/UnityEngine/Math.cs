@@ -87,6 +87,8 @@ namespace UnityEngine
 
         public static float Min(float a, float b) { return Math.Min(a, b); }
 
+        public static float Max(float a, float b) { return Math.Max(a, b); }
+
         public static float Abs(float f) { return Math.Abs(f); }
 
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
