@@ -141,17 +141,17 @@ public class PlayerCar_Script : MonoBehaviour
         isCrashed = false;
         // These two levels start with TrailerParked already true, so reaching the bay completes
         // them. In other levels it stays false unless other code sets it.
-        if (UnityEngine.Application.loadedLevelName == "level5" || UnityEngine.Application.loadedLevelName == "level6")
+        if (Application.loadedLevelName == "level5" || Application.loadedLevelName == "level6")
         {
             TrailerParked = true;
             print("success");
         }
-        print(RuntimeServices.op_Addition("level name:", UnityEngine.Application.loadedLevelName));
+        print(RuntimeServices.op_Addition("level name:", Application.loadedLevelName));
         int centerHeight = 0;
         // Moves the rigidbody's centre of mass to the object's pivot height (y = 0).
-        Vector3 centerOfMass = ((Component)(object)this).GetComponent<Rigidbody>().centerOfMass;
+        Vector3 centerOfMass = GetComponent<Rigidbody>().centerOfMass;
         centerOfMass.y = centerHeight;
-        ((Component)(object)this).GetComponent<Rigidbody>().centerOfMass = centerOfMass;
+        GetComponent<Rigidbody>().centerOfMass = centerOfMass;
         horn.normal.background = (Texture2D)Resources.Load("horn");
         horn.hover.background = (Texture2D)Resources.Load("horn_h");
         hornSound = GameObject.Find("hornsound");
@@ -223,10 +223,10 @@ public class PlayerCar_Script : MonoBehaviour
         labels.normal.textColor = Color.white;
         labels.fontSize = GetWidth(36);
         labels.font = (Font)Resources.Load("28 Days Later_0");
-        myJoint = (ConfigurableJoint)(object)((Component)(object)this).GetComponent("ConfigurableJoint");
-        ((Component)(object)this).GetComponent<AudioSource>().PlayOneShot(enginstartsound);
-        ((Component)(object)this).GetComponent<AudioSource>().clip = Idlesound;
-        ((Component)(object)this).GetComponent<AudioSource>().PlayDelayed(2f);
+        myJoint = (ConfigurableJoint)GetComponent("ConfigurableJoint");
+        GetComponent<AudioSource>().PlayOneShot(enginstartsound);
+        GetComponent<AudioSource>().clip = Idlesound;
+        GetComponent<AudioSource>().PlayDelayed(2f);
     }
 
     public virtual void Update()
@@ -293,26 +293,26 @@ public class PlayerCar_Script : MonoBehaviour
             {
                 isPaused = true;
                 AdsManager.ShowAdmobInterstitial();
-                ((Component)(object)this).GetComponent<AudioSource>().Pause();
+                GetComponent<AudioSource>().Pause();
                 // The elapsed time at pause is recorded so the resume handler can extend
                 // timeDuration by it.
                 timer = startTime;
-                ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+                transform.GetComponent<Rigidbody>().Sleep();
             }
             else
             {
                 Application.LoadLevel("LevelsMenu");
             }
         }
-        ((Component)(object)this).GetComponent<Rigidbody>().drag = ((Component)(object)this).GetComponent<Rigidbody>().velocity.magnitude / 250;
+        GetComponent<Rigidbody>().drag = GetComponent<Rigidbody>().velocity.magnitude / 250;
         // Engine RPM is the average of the two front wheel RPMs times the current gear ratio. For
         // example, wheels at 100 and 120 rpm in a gear of ratio 2 give 220. ShiftGears reads this
         // value, so it must be set before that call.
         EngineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm) / 2 * GearRatio[CurrentGear];
         ShiftGears();
-        ((Component)(object)this).GetComponent<AudioSource>().pitch = Mathf.Abs((float)(EngineRPM / MaxEngineRPM)) + 1f;
+        GetComponent<AudioSource>().pitch = Mathf.Abs(EngineRPM / MaxEngineRPM) + 1f;
         // Above MaxEngineRPM the pitch is held at 2.
-        if (((Component)(object)this).GetComponent<AudioSource>().pitch > 2f) ((Component)(object)this).GetComponent<AudioSource>().pitch = 2f;
+        if (GetComponent<AudioSource>().pitch > 2f) GetComponent<AudioSource>().pitch = 2f;
         GameObject parkArea = GameObject.Find("parkarea");
         GameObject tractor = GameObject.Find("Model_Vehicles_Tractor");
         GameObject trailer = GameObject.Find("trailer");
@@ -398,7 +398,7 @@ public class PlayerCar_Script : MonoBehaviour
             if (contact.otherCollider.name.Equals("RedBlock"))
             {
                 isCrashed = true;
-                ((Component)(object)this).GetComponent<AudioSource>().PlayOneShot(diconnectbodysounds);
+                GetComponent<AudioSource>().PlayOneShot(diconnectbodysounds);
                 AdsManager.ShowAdmobInterstitial();
             }
         }
@@ -439,7 +439,7 @@ public class PlayerCar_Script : MonoBehaviour
         if (gmstate == egamestate.play)
         {
             playstate();
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = true;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = true;
             // GUI.Button returns true only on the frame the press is released. The else branch
             // then starts hornoff on a later OnGUI call.
             if (GUI.Button(new Rect(Screen.width * 0.72f, Screen.height * 0.215f, Screen.width * 0.07f, Screen.width * 0.07f), string.Empty, horn))
@@ -449,7 +449,7 @@ public class PlayerCar_Script : MonoBehaviour
             }
             else if (!hornonoff)
             {
-                ((MonoBehaviour)(object)this).StartCoroutine_Auto((IEnumerator)hornoff());
+                StartCoroutine_Auto(hornoff());
                 hornonoff = true;
             }
             if (GUI.Button(new Rect(Screen.width * 0.93f, Screen.height * 0.215f, Screen.width * 0.07f, Screen.width * 0.07f), string.Empty, rightInd))
@@ -495,9 +495,9 @@ public class PlayerCar_Script : MonoBehaviour
         // time-over dialog.
         if (startTime < timeDuration)
         {
-            GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.35f, Screen.height * 0.12f), (Texture)(object)timebg);
+            GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.35f, Screen.height * 0.12f), timebg);
             // Minutes come from integer division, seconds from the remainder.
-            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(Mathf.RoundToInt((float)(Etimer / 60)), ":"), Mathf.RoundToInt((float)(Etimer % 60)).ToString("00")), labels);
+            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(Etimer / 60, ":"), (Etimer % 60).ToString("00")), labels);
         }
         else
         {
@@ -506,100 +506,100 @@ public class PlayerCar_Script : MonoBehaviour
         }
         // With a trailer present, a completed level only counts when TrailerParked is true.
         // Otherwise the warning dialog with a restart button is shown instead.
-        if (!((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null) && levelCompleted && !isCrashed) if (TrailerParked)
+        if (trailer != null && levelCompleted && !isCrashed) if (TrailerParked)
             {
                 // The success case with a trailer also freezes game time. Leaving the level by
                 // loading another scene is the only exit shown.
                 Time.timeScale = 0;
-                ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+                transform.GetComponent<Rigidbody>().Sleep();
                 if (!TrailerParked) GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
                 // The score is the number of seconds left on the clock.
                 score = (int)(timeDuration - startTime);
-                PlayerPrefs.SetInt(UnityEngine.Application.loadedLevelName, score);
+                PlayerPrefs.SetInt(Application.loadedLevelName, score);
                 // Unlocks the next build index. For example, level index 3 writes "LockedLevel4" =
                 // 4. The branch without a trailer writes 1 instead.
-                PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", UnityEngine.Application.loadedLevel + 1), UnityEngine.Application.loadedLevel + 1);
+                PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", Application.loadedLevel + 1), Application.loadedLevel + 1);
                 // Save flushes the prefs to disk so the unlock survives the app being killed.
                 PlayerPrefs.Save();
-                ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+                ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
                 gmstate = egamestate.nonplay;
                 ShowDialog(eDialogs.Success);
             }
             else
             {
-                ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+                transform.GetComponent<Rigidbody>().Sleep();
                 GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
                 ShowDialog(eDialogs.warning);
             }
         // Levels with no trailer complete on reaching the bay alone.
-        if ((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null && levelCompleted && !isCrashed)
+        if (trailer == null && levelCompleted && !isCrashed)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             score = (int)(timeDuration - startTime);
-            PlayerPrefs.SetInt(UnityEngine.Application.loadedLevelName, score);
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", UnityEngine.Application.loadedLevel + 1), 1);
+            PlayerPrefs.SetInt(Application.loadedLevelName, score);
+            PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", Application.loadedLevel + 1), 1);
             PlayerPrefs.Save();
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             gmstate = egamestate.nonplay;
             ShowDialog(eDialogs.Success);
         }
-        if (!((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null) && !levelCompleted && isCrashed)
+        if (trailer != null && !levelCompleted && isCrashed)
         {
             Time.timeScale = 0;
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             if (!TrailerParked) GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.Crashed);
         }
-        if ((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null && !levelCompleted && isCrashed)
+        if (trailer == null && !levelCompleted && isCrashed)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             print("crashed");
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.Crashed);
         }
-        if (!((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null) && timeOver && !isCrashed && !levelCompleted)
+        if (trailer != null && timeOver && !isCrashed && !levelCompleted)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             if (!TrailerParked) GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.TimeOver);
         }
-        if ((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null && timeOver && !isCrashed && !levelCompleted)
+        if (trailer == null && timeOver && !isCrashed && !levelCompleted)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             print("time over");
             ShowDialog(eDialogs.TimeOver);
         }
-        if (!((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null) && isPaused && !timeOver && !levelCompleted && !isCrashed)
+        if (trailer != null && isPaused && !timeOver && !levelCompleted && !isCrashed)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             if (!TrailerParked) GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.Paused);
             GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
         }
-        if ((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null && isPaused && !timeOver && !levelCompleted && !isCrashed)
+        if (trailer == null && isPaused && !timeOver && !levelCompleted && !isCrashed)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.Paused);
         }
         // This pause case also covers a level that is completed while the trailer is not yet
         // parked.
-        if (!((UnityEngine.Object)(object)trailer == (UnityEngine.Object)null) && isPaused && !timeOver && !TrailerParked && !isCrashed)
+        if (trailer != null && isPaused && !timeOver && !TrailerParked && !isCrashed)
         {
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
             if (!TrailerParked) GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
             gmstate = egamestate.nonplay;
-            ((tuchsteering)(object)((Component)(object)this).GetComponent(typeof(tuchsteering))).enabled = false;
+            ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             ShowDialog(eDialogs.Paused);
             GameObject.Find("trailer").GetComponent<Rigidbody>().Sleep();
         }
@@ -611,12 +611,12 @@ public class PlayerCar_Script : MonoBehaviour
     /// </summary>
     public virtual void playstate()
     {
-        if (ForwardButtonPressed) GUI.DrawTexture(btnForwardRect1, (Texture)(object)ForwardButtonActiveText);
-        else GUI.DrawTexture(btnForwardRect, (Texture)(object)ForwardButtonNormalText);
-        if (isParkingGear) GUI.DrawTexture(tglbtnParkingRect, (Texture)(object)ParkingToggleBtn);
-        else GUI.DrawTexture(tglbtnParkingRect, (Texture)(object)ReverseToggleBtn);
-        if (BrakeButtonPressed) GUI.DrawTexture(btnBrakeRect1, (Texture)(object)BrakeButtonActiveText);
-        else GUI.DrawTexture(btnBrakeRect, (Texture)(object)BrakeButtonNormalText);
+        if (ForwardButtonPressed) GUI.DrawTexture(btnForwardRect1, ForwardButtonActiveText);
+        else GUI.DrawTexture(btnForwardRect, ForwardButtonNormalText);
+        if (isParkingGear) GUI.DrawTexture(tglbtnParkingRect, ParkingToggleBtn);
+        else GUI.DrawTexture(tglbtnParkingRect, ReverseToggleBtn);
+        if (BrakeButtonPressed) GUI.DrawTexture(btnBrakeRect1, BrakeButtonActiveText);
+        else GUI.DrawTexture(btnBrakeRect, BrakeButtonNormalText);
         if (GUI.Button(CameraRect, string.Empty, CameraButtonStyle)) setCameraView();
         // The on-screen pause does the same as Escape, but shows a different interstitial.
         if (GUI.Button(pauseRect, string.Empty, PausedButtonStyle))
@@ -624,7 +624,7 @@ public class PlayerCar_Script : MonoBehaviour
             isPaused = true;
             AdsManager.ShowHeyzapInterstitial();
             timer = startTime;
-            ((Component)(object)((Component)(object)this).transform).GetComponent<Rigidbody>().Sleep();
+            transform.GetComponent<Rigidbody>().Sleep();
         }
         GUI.skin = mainskin;
     }
@@ -635,50 +635,50 @@ public class PlayerCar_Script : MonoBehaviour
     /// </summary>
     public virtual void ShowDialog(eDialogs dialog)
     {
-        ((Component)(object)this).GetComponent<AudioSource>().Pause();
+        GetComponent<AudioSource>().Pause();
         if (eDialogs.Success == dialog)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), (Texture)(object)TitleTexture);
+            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), TitleTexture);
             if (GUI.Button(new Rect(GetWidth(150), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, LevelsButtonStyle)) Application.LoadLevel("LevelsMenu");
-            if (GUI.Button(new Rect(GetWidth(335), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            if (GUI.Button(new Rect(GetWidth(335), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             if (GUI.Button(new Rect(GetWidth(520), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, NextButtonStyle)) Application.LoadLevel(Application.loadedLevel + 1);
             GUI.EndGroup();
         }
         else if (eDialogs.warning == dialog)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(GetWidth(180), GetHeight(40), GetWidth(440), GetHeight(334)), (Texture)(object)warningtexture);
-            if (GUI.Button(new Rect(GetWidth(260), GetHeight(290), GetWidth(200), GetHeight(54)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            GUI.DrawTexture(new Rect(GetWidth(180), GetHeight(40), GetWidth(440), GetHeight(334)), warningtexture);
+            if (GUI.Button(new Rect(GetWidth(260), GetHeight(290), GetWidth(200), GetHeight(54)), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             GUI.EndGroup();
         }
         else if (eDialogs.Crashed == dialog)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), (Texture)(object)levelfailedtxture);
-            if (GUI.Button(new Rect(GetWidth(467), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), levelfailedtxture);
+            if (GUI.Button(new Rect(GetWidth(467), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             if (GUI.Button(new Rect(GetWidth(213), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, LevelsButtonStyle)) Application.LoadLevel("LevelsMenu");
             GUI.EndGroup();
         }
         else if (eDialogs.TimeOver == dialog)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), (Texture)(object)levelfailedtxture);
-            if (GUI.Button(new Rect(GetWidth(467), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), levelfailedtxture);
+            if (GUI.Button(new Rect(GetWidth(467), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             if (GUI.Button(new Rect(GetWidth(213), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, LevelsButtonStyle)) Application.LoadLevel("LevelsMenu");
             GUI.EndGroup();
         }
         else if (eDialogs.Paused == dialog)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), (Texture)(object)LevelPausedTexture);
+            GUI.DrawTexture(new Rect(GetWidth(0), GetHeight(0), GetWidth(800), GetHeight(500)), LevelPausedTexture);
             // Resuming restores the idle loop after the same 2 s delay used at start and hands
             // control back to play state.
             if (GUI.Button(new Rect(GetWidth(520), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, ResumeButtonStyle))
             {
                 isPaused = false;
-                ((Component)(object)this).GetComponent<AudioSource>().clip = Idlesound;
-                ((Component)(object)this).GetComponent<AudioSource>().PlayDelayed(2f);
+                GetComponent<AudioSource>().clip = Idlesound;
+                GetComponent<AudioSource>().PlayDelayed(2f);
                 gmstate = egamestate.play;
                 // Pushes the deadline back by the time spent paused. timer holds startTime, with
                 // its +1, from the moment of pausing, and timeSinceLevelLoad keeps running because
@@ -686,7 +686,7 @@ public class PlayerCar_Script : MonoBehaviour
                 // raises 160 to 190.
                 timeDuration += Time.timeSinceLevelLoad + 1 - timer;
             }
-            if (GUI.Button(new Rect(GetWidth(335), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            if (GUI.Button(new Rect(GetWidth(335), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             if (GUI.Button(new Rect(GetWidth(150), GetHeight(195), GetWidth(170), GetHeight(170)), string.Empty, LevelsButtonStyle)) Application.LoadLevel("LevelsMenu");
             GUI.EndGroup();
         }
@@ -700,8 +700,8 @@ public class PlayerCar_Script : MonoBehaviour
         if (levelCompleted)
         {
             GUI.BeginGroup(GroupRect);
-            GUI.DrawTexture(new Rect(Screen.width / 2 - 380, Screen.height / 2 - 230, 280, 300), (Texture)(object)TitleTexture);
-            if (GUI.Button(new Rect(Screen.width / 2 - 300, Screen.height / 2 - 150, 100, 30), string.Empty, RestartButtonStyle)) Application.LoadLevel(UnityEngine.Application.loadedLevelName);
+            GUI.DrawTexture(new Rect(Screen.width / 2 - 380, Screen.height / 2 - 230, 280, 300), TitleTexture);
+            if (GUI.Button(new Rect(Screen.width / 2 - 300, Screen.height / 2 - 150, 100, 30), string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
             GUI.EndGroup();
         }
     }
@@ -718,36 +718,36 @@ public class PlayerCar_Script : MonoBehaviour
             print("normal view");
             CameraViewChanged = true;
             cemratuch = true;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position = ((Component)(object)this).transform.position;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.rotation = Quaternion.identity;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.rotation = ((Component)(object)this).transform.rotation;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Rotate(new Vector3(22.1409f, 180, 0));
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position = ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position + ((Component)(object)this).transform.forward * 10 + ((Component)(object)this).transform.up * 6;
+            transform.FindChild("Main Camera").position = transform.position;
+            transform.FindChild("Main Camera").rotation = Quaternion.identity;
+            transform.FindChild("Main Camera").rotation = transform.rotation;
+            transform.FindChild("Main Camera").Rotate(new Vector3(22.1409f, 180, 0));
+            transform.FindChild("Main Camera").position = transform.FindChild("Main Camera").position + transform.forward * 10 + transform.up * 6;
             cameraCurrentView = eCameraAngles.BackView;
         }
         else if (cameraCurrentView == eCameraAngles.BackView)
         {
             cemratuch = false;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position = ((Component)(object)this).transform.position;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.rotation = Quaternion.identity;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.rotation = ((Component)(object)this).transform.rotation;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Rotate(new Vector3(13.1409f, 369.7499f, 1.52682f));
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position = ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.position + ((Component)(object)this).transform.forward * -20 + ((Component)(object)this).transform.up * 3;
+            transform.FindChild("Main Camera").position = transform.position;
+            transform.FindChild("Main Camera").rotation = Quaternion.identity;
+            transform.FindChild("Main Camera").rotation = transform.rotation;
+            transform.FindChild("Main Camera").Rotate(new Vector3(13.1409f, 369.7499f, 1.52682f));
+            transform.FindChild("Main Camera").position = transform.FindChild("Main Camera").position + transform.forward * -20 + transform.up * 3;
             cameraCurrentView = eCameraAngles.topview;
         }
         else if (cameraCurrentView == eCameraAngles.topview)
         {
             cemratuch = false;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Rotate(new Vector3(-21.80141f, 0, 0));
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Translate(new Vector3(0, 14, 8));
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Rotate(new Vector3(70, 0, 0));
+            transform.FindChild("Main Camera").Rotate(new Vector3(-21.80141f, 0, 0));
+            transform.FindChild("Main Camera").Translate(new Vector3(0, 14, 8));
+            transform.FindChild("Main Camera").Rotate(new Vector3(70, 0, 0));
             cameraCurrentView = eCameraAngles.steeringview;
         }
         else if (cameraCurrentView == eCameraAngles.steeringview)
         {
             cemratuch = false;
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Translate(new Vector3(-5.8f, 20, 20.08f));
-            ((Component)(((Component)(this.transform.FindChild("Main Camera"))).transform)).transform.Rotate(new Vector3(75.7f, 177.5075f, -4.945145e-06f));
+            transform.FindChild("Main Camera").Translate(new Vector3(-5.8f, 20, 20.08f));
+            transform.FindChild("Main Camera").Rotate(new Vector3(75.7f, 177.5075f, -4.945145e-06f));
             cameraCurrentView = eCameraAngles.Normal;
             CameraViewChanged = false;
             cameraCurrentView = eCameraAngles.Normal;

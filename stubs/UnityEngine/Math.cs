@@ -90,8 +90,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return Math.Max(a, b); }
 
         public static float Abs(float f) { return Math.Abs(f); }
-
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }
 
     // Top-left origin, as the GUI uses it.
