@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Drives the tractor and runs the level: touch tracking, gears, lights, timer, win, crash,
@@ -146,7 +144,7 @@ public class PlayerCar_Script : MonoBehaviour
             TrailerParked = true;
             print("success");
         }
-        print(RuntimeServices.op_Addition("level name:", Application.loadedLevelName));
+        print("level name:" + Application.loadedLevelName);
         int centerHeight = 0;
         // Moves the rigidbody's centre of mass to the object's pivot height (y = 0).
         Vector3 centerOfMass = GetComponent<Rigidbody>().centerOfMass;
@@ -497,7 +495,7 @@ public class PlayerCar_Script : MonoBehaviour
         {
             GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.35f, Screen.height * 0.12f), timebg);
             // Minutes come from integer division, seconds from the remainder.
-            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(Etimer / 60, ":"), (Etimer % 60).ToString("00")), labels);
+            GUI.Box(new Rect(0.85f * w, 0.127f * h, 200, 40), Etimer / 60 + ":" + (Etimer % 60).ToString("00"), labels);
         }
         else
         {
@@ -518,7 +516,7 @@ public class PlayerCar_Script : MonoBehaviour
                 PlayerPrefs.SetInt(Application.loadedLevelName, score);
                 // Unlocks the next build index. For example, level index 3 writes "LockedLevel4" =
                 // 4. The branch without a trailer writes 1 instead.
-                PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", Application.loadedLevel + 1), Application.loadedLevel + 1);
+                PlayerPrefs.SetInt("LockedLevel" + (Application.loadedLevel + 1), Application.loadedLevel + 1);
                 // Save flushes the prefs to disk so the unlock survives the app being killed.
                 PlayerPrefs.Save();
                 ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
@@ -537,7 +535,7 @@ public class PlayerCar_Script : MonoBehaviour
             transform.GetComponent<Rigidbody>().Sleep();
             score = (int)(timeDuration - startTime);
             PlayerPrefs.SetInt(Application.loadedLevelName, score);
-            PlayerPrefs.SetInt(RuntimeServices.op_Addition("LockedLevel", Application.loadedLevel + 1), 1);
+            PlayerPrefs.SetInt("LockedLevel" + (Application.loadedLevel + 1), 1);
             PlayerPrefs.Save();
             ((tuchsteering)GetComponent(typeof(tuchsteering))).enabled = false;
             gmstate = egamestate.nonplay;
@@ -765,7 +763,7 @@ public class PlayerCar_Script : MonoBehaviour
         {
             appropriateGear = CurrentGear;
             // To shift up, take the lowest gear whose ratio keeps the wheel rpm below the maximum.
-            for (int gear = 0; gear < Extensions.get_length(GearRatio); gear++)
+            for (int gear = 0; gear < GearRatio.Length; gear++)
             {
                 if (!(FrontLeftWheel.rpm * GearRatio[gear] >= MaxEngineRPM))
                 {
@@ -780,7 +778,7 @@ public class PlayerCar_Script : MonoBehaviour
             appropriateGear = CurrentGear;
             // To shift down, search from the highest gear for the first one whose ratio keeps the
             // wheel rpm above the minimum.
-            for (int gear = Extensions.get_length(GearRatio) - 1; gear >= 0; gear--)
+            for (int gear = GearRatio.Length - 1; gear >= 0; gear--)
             {
                 if (!(FrontLeftWheel.rpm * GearRatio[gear] <= MinEngineRPM))
                 {
@@ -799,7 +797,7 @@ public class PlayerCar_Script : MonoBehaviour
     public virtual int GetHeight(float value)
     {
         float percent = value * 100 / 480;
-        return UnityBuiltins.parseInt(Screen.height * percent / 100);
+        return (int)(Screen.height * percent / 100);
     }
 
     /// <summary>
@@ -809,7 +807,7 @@ public class PlayerCar_Script : MonoBehaviour
     public virtual int GetWidth(float value)
     {
         float percent = value * 100 / 800;
-        return UnityBuiltins.parseInt(Screen.width * percent / 100);
+        return (int)(Screen.width * percent / 100);
     }
 
     /// <summary>
