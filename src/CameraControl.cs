@@ -70,10 +70,9 @@ public class CameraControl : MonoBehaviour {
 	/// frame.
 	/// </summary>
 	public void  LateUpdate (){
-             bool b = true;
 			if (target != null && CamButtonDown)
 			{
-				if(PlayerCar_Script.cemratuch == b)
+				if(PlayerCar_Script.cemratuch == true)
 				{
 				x += Input.GetAxis ("Mouse X") * xSpeed * 0.02f;
 				y -= Input.GetAxis ("Mouse Y") * ySpeed * 0.02f;

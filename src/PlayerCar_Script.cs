@@ -145,10 +145,9 @@ public class PlayerCar_Script : MonoBehaviour
             print("success");
         }
         print("level name:" + Application.loadedLevelName);
-        int centerHeight = 0;
         // Moves the rigidbody's centre of mass to the object's pivot height (y = 0).
         Vector3 centerOfMass = GetComponent<Rigidbody>().centerOfMass;
-        centerOfMass.y = centerHeight;
+        centerOfMass.y = 0;
         GetComponent<Rigidbody>().centerOfMass = centerOfMass;
         horn.normal.background = (Texture2D)Resources.Load("horn");
         horn.hover.background = (Texture2D)Resources.Load("horn_h");
@@ -343,7 +342,6 @@ public class PlayerCar_Script : MonoBehaviour
         // The steering angle is 10 degrees per unit of xAxis.
         FrontLeftWheel.steerAngle = 10 * xAxis;
         FrontRightWheel.steerAngle = 10 * xAxis;
-        int count = Input.touchCount;
         // Clean lets each tracker be marked dirty again by this frame's touches. Trackers left
         // clean after the loop belong to fingers that were lifted.
         foreach (TouchTracker tracker in trackers)
@@ -431,7 +429,6 @@ public class PlayerCar_Script : MonoBehaviour
 
     public virtual void showgui()
     {
-        bool on = true;
         GameObject trailer = GameObject.Find("trailer");
         // The driving controls are drawn and steering is enabled only in play state.
         if (gmstate == egamestate.play)
@@ -452,7 +449,7 @@ public class PlayerCar_Script : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width * 0.93f, Screen.height * 0.215f, Screen.width * 0.07f, Screen.width * 0.07f), string.Empty, rightInd))
             {
-                if (rIndicator == on)
+                if (rIndicator == true)
                 {
                     rIndicator = false;
                 }
@@ -463,7 +460,7 @@ public class PlayerCar_Script : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width * 0.65f, Screen.height * 0.215f, Screen.width * 0.07f, Screen.width * 0.07f), string.Empty, leftInd))
             {
-                if (lIndicator == on)
+                if (lIndicator == true)
                 {
                     lIndicator = false;
                 }
@@ -472,7 +469,7 @@ public class PlayerCar_Script : MonoBehaviour
                     lIndicator = true;
                 }
             }
-            if (headLightOnOff == on)
+            if (headLightOnOff == true)
             {
                 if (GUI.Button(new Rect(Screen.width * 0.86f, Screen.height * 0.215f, Screen.width * 0.07f, Screen.width * 0.07f), string.Empty, headlighton))
                 {
@@ -825,7 +822,7 @@ public class PlayerCar_Script : MonoBehaviour
 
     public virtual IEnumerator indicators()
     {
-        bool onoff = default(bool);
+        bool onoff = false;
         print("Method called");
         if (onoff == false)
         {
