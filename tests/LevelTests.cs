@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 18: a level, from its start to its dialogs.
+// A level, from its start to its dialogs.
 public class LevelTests : GameTest
 {
     // Touch coordinates (bottom-left origin) on the level's controls, at 1280 x 720.

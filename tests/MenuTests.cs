@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 10: the main menu and the level select.
+// The main menu and the level select.
 public class MenuTests : GameTest
 {
     [Fact]
