@@ -47,12 +47,12 @@ public class CameraControl : MonoBehaviour {
 	public void  Update (){
 		foreach (Touch touch in Input.touches){
             if (touch.phase == TouchPhase.Began){
-			Rect WMainActive = new Rect(Screen.width*0.35f,0,Screen.width*0.3f,Screen.height);
+			Rect middleStrip = new Rect(Screen.width*0.35f,0,Screen.width*0.3f,Screen.height);
 			// Flips y to the top-left origin of Rect; the strip spans the full height, so only x
 			// decides.
 			Vector2 touchPosition = new Vector2(touch.position.x,Screen.height-touch.position.y);
 			
-			if (WMainActive.Contains(touchPosition))
+			if (middleStrip.Contains(touchPosition))
 			    CamButtonDown = true;
 			else
 				CamButtonDown = false;
@@ -65,14 +65,14 @@ public class CameraControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Moves the camera only while armed and PlayerCar_Script.cemratuch is true. Pitch stays
+	/// Moves the camera only while armed and PlayerCar_Script.cameraTouch is true. Pitch stays
 	/// between 10 and 80 degrees, with the camera 9 up and 20 back from the target in the rotated
 	/// frame.
 	/// </summary>
 	public void  LateUpdate (){
 			if (target != null && CamButtonDown)
 			{
-				if(PlayerCar_Script.cemratuch == true)
+				if(PlayerCar_Script.cameraTouch == true)
 				{
 				x += Input.GetAxis ("Mouse X") * xSpeed * 0.02f;
 				y -= Input.GetAxis ("Mouse Y") * ySpeed * 0.02f;

@@ -164,12 +164,12 @@ public class LevelsMenuScript : MonoBehaviour {
 	}
 	
 	// Creates Each Item!
-	public void createLevelItem (int level, float x, float y, float w, float h, GUIStyle lvltextur)
+	public void createLevelItem (int level, float x, float y, float w, float h, GUIStyle levelTexture)
 	{
-		int  popValue;
+		int  score;
 		// The score is stored under "level" plus the number. A missing key reads as 0, which shows
 		// no stars.
-		popValue = PlayerPrefs.GetInt ("level"+level);
+		score = PlayerPrefs.GetInt ("level"+level);
 		bool locked;
 		locked = false;
 		
@@ -183,7 +183,7 @@ public class LevelsMenuScript : MonoBehaviour {
 		
 		Rect lvl = new Rect(x, y, w, h);
 		// GUI.Button is evaluated first, so a locked tile still takes the click but loads nothing.
-		if (GUI.Button(lvl, string.Empty,lvltextur) && !locked )
+		if (GUI.Button(lvl, string.Empty,levelTexture) && !locked )
 		{
 			
 			isLoadingLevel = true;
@@ -195,28 +195,28 @@ public class LevelsMenuScript : MonoBehaviour {
 			
 			// Three stars at 50 or more, two at 30 to 49, one at 10 to 29, and none below 10. The
 			// row sits 128 design units below the tile top.
-			if(popValue >= 50)
+			if(score >= 50)
 			{
 				GUI.DrawTexture (new Rect(x+GetWidth(7), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			GUI.DrawTexture (new Rect(x+GetWidth(37), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			GUI.DrawTexture (new Rect(x + GetWidth(67), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			}
 			
-			if(popValue >= 30 && popValue < 50)
+			if(score >= 30 && score < 50)
 			{
 				GUI.DrawTexture (new Rect(x+GetWidth(7), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			GUI.DrawTexture (new Rect(x+GetWidth(37), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			GUI.DrawTexture (new Rect(x + GetWidth(67), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarTexture);
 			}
 			
-			if(popValue >= 10 && popValue < 30)
+			if(score >= 10 && score < 30)
 			{
 				GUI.DrawTexture (new Rect(x+GetWidth(7), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarActiveTexture);
 			GUI.DrawTexture (new Rect(x+GetWidth(37), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarTexture);
 			GUI.DrawTexture (new Rect(x + GetWidth(67), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarTexture);
 			}
 			
-			if(popValue < 10)
+			if(score < 10)
 			{
 				GUI.DrawTexture (new Rect(x+GetWidth(7), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarTexture);
 			GUI.DrawTexture (new Rect(x+GetWidth(37), y + GetHeight(128), GetWidth(30), GetHeight(30)), StarTexture);

@@ -37,7 +37,7 @@ public class PlayerCar_Script : MonoBehaviour
     public static bool BrakeButtonPressed;
     public static bool isParkingGear = true;
     public static bool crashed = true;
-    public static bool cemratuch = true;
+    public static bool cameraTouch = true;
     public bool levelCompleted;
     public static bool isCrashed;
     public bool timeOver;
@@ -60,8 +60,8 @@ public class PlayerCar_Script : MonoBehaviour
     public float EngineTorque;
     public float MaxEngineRPM;
     public float MinEngineRPM;
-    public static float simplevaue;
-    public static float brakevaue;
+    public static float throttleValue;
+    public static float brakeValue;
 
     private float EngineRPM;
 
@@ -72,7 +72,7 @@ public class PlayerCar_Script : MonoBehaviour
     private egamestate gmstate;
     public static float xAxis;
     public AudioSource aud;
-    public static AudioClip diconnectbodysounds;
+    public static AudioClip crashSound;
     public AudioClip enginstartsound;
     public AudioClip Idlesound;
     public bool isPaused;
@@ -183,7 +183,7 @@ public class PlayerCar_Script : MonoBehaviour
         CameraButtonStyle.normal.background = (Texture2D)Resources.Load("camera");
         CameraButtonStyle.hover.background = (Texture2D)Resources.Load("camera");
         CameraButtonStyle.active.background = (Texture2D)Resources.Load("camera");
-        diconnectbodysounds = (AudioClip)Resources.Load("Glass_Break-sound_author-958181291");
+        crashSound = (AudioClip)Resources.Load("Glass_Break-sound_author-958181291");
         enginstartsound = (AudioClip)Resources.Load("startsound");
         Idlesound = (AudioClip)Resources.Load("EngineIdle");
         LevelPausedTexture = (Texture2D)Resources.Load("pause-menu-frame");
@@ -334,11 +334,11 @@ public class PlayerCar_Script : MonoBehaviour
         }
 
         // Torque falls as the gear ratio rises. For example, 50 / 2 * 1 gives 25.
-        FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * simplevaue;
-        FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * simplevaue;
-        // The wheels keep the stronger of the space-key brake above and the brake pedal's brakevaue.
-        FrontLeftWheel.brakeTorque = Mathf.Max(FrontLeftWheel.brakeTorque, brakevaue);
-        FrontRightWheel.brakeTorque = Mathf.Max(FrontRightWheel.brakeTorque, brakevaue);
+        FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttleValue;
+        FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttleValue;
+        // The wheels keep the stronger of the space-key brake above and the brake pedal's brakeValue.
+        FrontLeftWheel.brakeTorque = Mathf.Max(FrontLeftWheel.brakeTorque, brakeValue);
+        FrontRightWheel.brakeTorque = Mathf.Max(FrontRightWheel.brakeTorque, brakeValue);
         // The steering angle is 10 degrees per unit of xAxis.
         FrontLeftWheel.steerAngle = 10 * xAxis;
         FrontRightWheel.steerAngle = 10 * xAxis;
@@ -394,7 +394,7 @@ public class PlayerCar_Script : MonoBehaviour
             if (contact.otherCollider.name.Equals("RedBlock"))
             {
                 isCrashed = true;
-                GetComponent<AudioSource>().PlayOneShot(diconnectbodysounds);
+                GetComponent<AudioSource>().PlayOneShot(crashSound);
                 AdsManager.ShowAdmobInterstitial();
             }
         }
@@ -712,7 +712,7 @@ public class PlayerCar_Script : MonoBehaviour
         {
             print("normal view");
             CameraViewChanged = true;
-            cemratuch = true;
+            cameraTouch = true;
             transform.FindChild("Main Camera").position = transform.position;
             transform.FindChild("Main Camera").rotation = Quaternion.identity;
             transform.FindChild("Main Camera").rotation = transform.rotation;
@@ -722,7 +722,7 @@ public class PlayerCar_Script : MonoBehaviour
         }
         else if (cameraCurrentView == eCameraAngles.BackView)
         {
-            cemratuch = false;
+            cameraTouch = false;
             transform.FindChild("Main Camera").position = transform.position;
             transform.FindChild("Main Camera").rotation = Quaternion.identity;
             transform.FindChild("Main Camera").rotation = transform.rotation;
@@ -732,7 +732,7 @@ public class PlayerCar_Script : MonoBehaviour
         }
         else if (cameraCurrentView == eCameraAngles.topview)
         {
-            cemratuch = false;
+            cameraTouch = false;
             transform.FindChild("Main Camera").Rotate(new Vector3(-21.80141f, 0, 0));
             transform.FindChild("Main Camera").Translate(new Vector3(0, 14, 8));
             transform.FindChild("Main Camera").Rotate(new Vector3(70, 0, 0));
@@ -740,7 +740,7 @@ public class PlayerCar_Script : MonoBehaviour
         }
         else if (cameraCurrentView == eCameraAngles.steeringview)
         {
-            cemratuch = false;
+            cameraTouch = false;
             transform.FindChild("Main Camera").Translate(new Vector3(-5.8f, 20, 20.08f));
             transform.FindChild("Main Camera").Rotate(new Vector3(75.7f, 177.5075f, -4.945145e-06f));
             cameraCurrentView = eCameraAngles.Normal;

@@ -51,12 +51,12 @@ public class TouchTracker
         if (forward || onForward)
         {
             PlayerCar_Script.ForwardButtonPressed = forward;
-            PlayerCar_Script.simplevaue = forward ? (PlayerCar_Script.isParkingGear ? 1 : -1) : 0;
+            PlayerCar_Script.throttleValue = forward ? (PlayerCar_Script.isParkingGear ? 1 : -1) : 0;
         }
         if (brake || onBrake)
         {
             PlayerCar_Script.BrakeButtonPressed = brake;
-            PlayerCar_Script.brakevaue = brake ? 1000 : 0;
+            PlayerCar_Script.brakeValue = brake ? 1000 : 0;
         }
         onForward = forward;
         onBrake = brake;

@@ -21,7 +21,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.path = Path.GetTempFileName();
         // Statics that the game keeps for the whole run, as Unity does.
         PlayerCar_Script.isParkingGear = true;
-        PlayerCar_Script.cemratuch = true;
+        PlayerCar_Script.cameraTouch = true;
         Time.time = 0;
         Commands.Start();
     }

@@ -83,23 +83,23 @@ public class LevelTests : GameTest
         TouchTracker gas = new TouchTracker(Finger(1, 1200, 120, TouchPhase.Began));
         TouchTracker brake = new TouchTracker(Finger(2, 1000, 100, TouchPhase.Began));
         Assert.True(PlayerCar_Script.ForwardButtonPressed && PlayerCar_Script.BrakeButtonPressed);
-        Assert.Equal(1, PlayerCar_Script.simplevaue);
+        Assert.Equal(1, PlayerCar_Script.throttleValue);
         // Sliding off the accelerator and onto the gear toggle releases it and flips nothing.
         gas.Update(Finger(1, 1200, 400, TouchPhase.Moved));
         Assert.False(PlayerCar_Script.ForwardButtonPressed);
-        Assert.Equal(0, PlayerCar_Script.simplevaue);
+        Assert.Equal(0, PlayerCar_Script.throttleValue);
         Assert.True(PlayerCar_Script.isParkingGear);
-        Assert.Equal(1000, PlayerCar_Script.brakevaue);
+        Assert.Equal(1000, PlayerCar_Script.brakeValue);
         brake.End();
         Assert.False(PlayerCar_Script.BrakeButtonPressed);
-        Assert.Equal(0, PlayerCar_Script.brakevaue);
+        Assert.Equal(0, PlayerCar_Script.brakeValue);
         // A finger that begins on the toggle flips the gear, and a held accelerator follows it.
         new TouchTracker(Finger(3, 1200, 400, TouchPhase.Began));
         gas.Update(Finger(1, 1200, 120, TouchPhase.Moved));
-        Assert.Equal(-1, PlayerCar_Script.simplevaue);
+        Assert.Equal(-1, PlayerCar_Script.throttleValue);
         gas.Update(Finger(1, 1200, 120, TouchPhase.Ended));
         Assert.False(PlayerCar_Script.ForwardButtonPressed);
-        Assert.Equal(0, PlayerCar_Script.simplevaue);
+        Assert.Equal(0, PlayerCar_Script.throttleValue);
     }
 
     [Fact]
