@@ -39,8 +39,6 @@ namespace UnityEngine
         public static Touch[] touches = new Touch[0];
         public static readonly List<KeyCode> keys = new List<KeyCode>();
 
-        public static int touchCount { get { return touches.Length; } }
-
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
         public static bool GetKey(string name) { return keys.Any(k => string.Equals(k.ToString(), name, StringComparison.OrdinalIgnoreCase)); }
@@ -48,7 +46,7 @@ namespace UnityEngine
         // "Mouse X" and "Mouse Y" follow the first touch's movement this frame.
         public static float GetAxis(string axisName)
         {
-            if (touchCount == 0)
+            if (touches.Length == 0)
                 return 0;
             return (axisName == "Mouse X" ? touches[0].deltaPosition.x : touches[0].deltaPosition.y) * 0.1f;
         }
